@@ -1,0 +1,92 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class RocketLaunch : MonoBehaviour
+{
+    public RocketLaunch.RocketCurveParam[] flyCurves;
+    public Transform[] mainTargets;
+    public Transform[] rocketSpawnPoints;
+    public float shootingPeriod = 5f;
+    public float rocketDelay = 0.2f;
+    public int volleySize = 4;
+    public float startRocketsDeley = 0.5f;
+    private Transform _transform;
+    public GameController gameControll;
+    public bool FragRocket;
+
+    private void Awake()
+    {
+        this._transform = base.transform;
+    }
+
+    private void Start()
+    {
+        // Started by name so StopGenerateRockets can stop it by the same string.
+        base.StartCoroutine("GenerateRockets_C");
+    }
+
+    private IEnumerator GenerateRockets_C()
+    {
+        yield return new WaitForSeconds(this.startRocketsDeley);
+        for (; ; )
+        {
+            // One curve is picked per volley. With the defaults (4 rockets, 0.2 s apart, then a 5
+            // s pause), volleys start about 5.8 s apart.
+            RocketLaunch.RocketCurveParam param = this.flyCurves[UnityEngine.Random.Range(0, this.flyCurves.Length)];
+            int rocketsCount = 0;
+            while (rocketsCount < this.volleySize)
+            {
+                // While movement is stopped, the slot is skipped but timing and the counter still
+                // advance.
+                if (!MoveShip.StopAllMovement)
+                {
+                    this.GenerateRockets(param, rocketsCount);
+                }
+                yield return new WaitForSeconds(this.rocketDelay);
+                rocketsCount++;
+            }
+            yield return new WaitForSeconds(this.shootingPeriod);
+        }
+    }
+
+    protected virtual void GenerateRockets(RocketLaunch.RocketCurveParam param, int spawnIndex)
+    {
+        SoundController.GetInstance().Play(SoundTypes.BossRocketAppearance);
+        // Spawn points are cycled by index, so a volley larger than the point count wraps around.
+        Transform transform = this.rocketSpawnPoints[spawnIndex % this.rocketSpawnPoints.Length];
+        GameObject gameObject = (!this.FragRocket) ? ProjectileController.GetInstance().GetBossProjectile() : ProjectileController.GetInstance().GetBossFragProjectile();
+        gameObject.transform.position = transform.position;
+        gameObject.transform.rotation = this._transform.rotation;
+        BossRocket component = gameObject.GetComponent<BossRocket>();
+        component.MyAwake(spawnIndex % 2 == 0);
+        // Uses the unwrapped index. With 4 points, indexes 0 and 1 get +45 and every index from 2
+        // up gets -45, including index 5, which fires from point 1.
+        component.rotateSpeed = ((spawnIndex >= this.rocketSpawnPoints.Length / 2) ? -45 : 45);
+        component.flyCurve = param.flyCurve;
+        component.target = this.mainTargets[UnityEngine.Random.Range(0, this.mainTargets.Length)];
+        // The float Random.Range includes both ends; x is the minimum and y the maximum.
+        component.amplitude = UnityEngine.Random.Range(param.amplitudeRange.x, param.amplitudeRange.y);
+        component.flyTime = UnityEngine.Random.Range(param.flyTimeRange.x, param.flyTimeRange.y);
+        component.parent = transform;
+        component.gameControll = this.gameControll;
+        component.Rocket.GetComponent<EnemyScript>().hp = param.hp;
+        // Reapplied on every launch because rockets come from a reused pool.
+        component.Rocket.GetComponent<EnemyScript>().gameObject.layer = 8;
+        component.Rocket.GetComponent<ObstacleObject>().CollisionSound = SoundTypes.CollideBomb;
+    }
+
+    public void StopGenerateRockets()
+    {
+        base.StopCoroutine("GenerateRockets_C");
+    }
+
+    [Serializable]
+    public class RocketCurveParam
+    {
+        public AnimationCurve flyCurve;
+        public Vector2 amplitudeRange;
+        public Vector2 flyTimeRange;
+        public int hp = 2;
+    }
+}
