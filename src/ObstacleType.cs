@@ -1,0 +1,7 @@
+public enum ObstacleType
+{
+    Default,
+    Bullet,
+    AmmoMine,
+    EnginesMine
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SceneSettings : MonoBehaviour
+{
+    public GameObject portal;
+}

@@ -1,0 +1,9 @@
+public enum ScoreType
+{
+    Traps,
+    Agility,
+    Puzzle,
+    PuzzleTime,
+    Enemy,
+    HP
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UI_LevelMenu : MonoBehaviour
+{
+    public static int CurrentSelectedLevel;
+}

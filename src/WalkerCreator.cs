@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class WalkerCreator : MonoBehaviour
+{
+    // True in the menu scene.
+    public bool menu;
+}
