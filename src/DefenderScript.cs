@@ -82,9 +82,9 @@ public class DefenderScript : AbstractEnemyClass {
 
     void GenerateDrones(int count)
     {
-        // Integer division: 4 drones give 90°, but 7 give 51°, leaving a gap. count must be at
-        // least 1.
-        float step = 360 / count;
+        // Float division: 4 drones give 90° and 7 give about 51.4°, closing the ring. count must
+        // be at least 1.
+        float step = 360f / count;
         drones = new DroneScript[count];
 
         float range = 4;

@@ -60,9 +60,9 @@ public class RocketLaunch : MonoBehaviour
         gameObject.transform.rotation = this._transform.rotation;
         BossRocket component = gameObject.GetComponent<BossRocket>();
         component.MyAwake(spawnIndex % 2 == 0);
-        // Uses the unwrapped index. With 4 points, indexes 0 and 1 get +45 and every index from 2
-        // up gets -45, including index 5, which fires from point 1.
-        component.rotateSpeed = ((spawnIndex >= this.rocketSpawnPoints.Length / 2) ? -45 : 45);
+        // Uses the wrapped index, as the spawn point does. With 4 points, points 0 and 1 get +45 and
+        // points 2 and 3 get -45, so index 5, which fires from point 1, turns as point 1's rockets do.
+        component.rotateSpeed = ((spawnIndex % this.rocketSpawnPoints.Length >= this.rocketSpawnPoints.Length / 2) ? -45 : 45);
         component.flyCurve = param.flyCurve;
         component.target = this.mainTargets[UnityEngine.Random.Range(0, this.mainTargets.Length)];
         // The float Random.Range includes both ends; x is the minimum and y the maximum.

@@ -38,7 +38,7 @@ public class SniperScript : AbstractEnemyClass
         // The barrel turns toward the target first, because the projectile is spawned from
         // barrelPoint.
         barrelPoint.LookAt(target);
-        ProjectileController.GetInstance().GetDroneProjectile(barrelPoint, ParticleController.GetInstance().powerfulRocketParticle, target.position, projectileFlyTime, projectileDamage);
+        ProjectileController.GetInstance().GetSnipeProjectile(barrelPoint, ParticleController.GetInstance().powerfulRocketParticle, target.position, projectileFlyTime, projectileDamage);
     }  
 
     void OnCollisionEnter(Collision collision)
