@@ -9,7 +9,11 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time { get; internal set; }
+        public static float time
+        {
+            get { return (float)Runtime.now; }
+        }
+
         public static float deltaTime { get; internal set; }
     }
 

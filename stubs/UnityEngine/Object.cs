@@ -266,7 +266,7 @@ namespace UnityEngine
         internal IEnumerator body;
         internal bool done;
         internal int frame;
-        internal float due;
+        internal double due;
     }
 
     public class WaitForSeconds
@@ -293,6 +293,8 @@ namespace UnityEngine
         internal static readonly List<ParticleSystem> particleSystems = new List<ParticleSystem>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static int frame;
+        // Game time kept in double, so that waits end on the same frames however long the host has run.
+        internal static double now;
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
@@ -447,7 +449,7 @@ namespace UnityEngine
             }
             r.frame = frame;
             if (r.body.Current is WaitForSeconds wait)
-                r.due = Time.time + wait.seconds;
+                r.due = now + wait.seconds;
         }
 
         static void RunRoutines(bool endOfFrame)
@@ -457,7 +459,7 @@ namespace UnityEngine
                 if (r.done || r.owner.destroyed || !r.owner.gameObject.activeInHierarchy)
                     continue;
                 bool waitsForEnd = r.body.Current is WaitForEndOfFrame;
-                if (waitsForEnd != endOfFrame || (!endOfFrame && r.frame == frame) || (r.body.Current is WaitForSeconds && Time.time < r.due))
+                if (waitsForEnd != endOfFrame || (!endOfFrame && r.frame == frame) || (r.body.Current is WaitForSeconds && now < r.due))
                     continue;
                 Step(r);
             }
@@ -493,7 +495,7 @@ namespace UnityEngine
         {
             frame++;
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
+            now += deltaTime;
             List<MonoBehaviour> list = Behaviours();
             foreach (MonoBehaviour b in list)
             {
