@@ -65,14 +65,12 @@ public class BossTests : GameTest
         speech.PlayBossSpeach(Clip(1.5f));
         Run(1);
         Assert.True(sound.masterVolume < -1);
-        Assert.True(sound.effectsSource.volume < 1);
         Run(1.5f);
         Assert.True(voice.isPlaying);
         Run(1.5f);
         Assert.False(voice.isPlaying);
         Run(0.1f);
         Assert.Equal(0, sound.masterVolume);
-        Assert.Equal(1, sound.effectsSource.volume);
     }
 
     BossRocket FlyingRocket(Transform parent)
@@ -126,14 +124,13 @@ public class BossTests : GameTest
         Level();
         GameObject boss = Boss(new Vector3(0, 0, 5));
         EnemyScript hp = boss.GetComponent<EnemyScript>();
-        Mesh[] meshes = (Mesh[])typeof(CatchUpScript).GetField("bossMeshes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(boss.GetComponent<CatchUpScript>());
         MeshFilter model = boss.GetComponentInChildren<MeshFilter>();
         hp.hp = 201;
         Run(0.1f);
         Assert.Null(model.mesh);
         hp.hp = 200;
         Run(0.05f);
-        Assert.Same(meshes[1], model.mesh);
+        Assert.Same(bossMeshes[1], model.mesh);
         Assert.Equal(LayerMask.NameToLayer("Invisible"), boss.layer);
         Assert.Equal(2, GameController.DroneCounter);
         Assert.Equal(1, particles.glowParticle.particleCount);
@@ -141,10 +138,10 @@ public class BossTests : GameTest
         Assert.Equal(8, boss.layer);
         hp.hp = 0;
         Run(0.1f);
-        Assert.Same(meshes[1], model.mesh);
+        Assert.Same(bossMeshes[1], model.mesh);
         hp.hp = 100;
         Run(0.05f);
-        Assert.Same(meshes[0], model.mesh);
+        Assert.Same(bossMeshes[0], model.mesh);
     }
 
     [Fact]

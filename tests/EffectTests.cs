@@ -76,7 +76,7 @@ public class EffectTests : GameTest
     }
 
     [Fact]
-    public void PilotWithoutIkTakesRandomPosesAndTheActionPanelOnSpace()
+    public void PilotWithoutIkTakesRandomPosesTheActionPanelOnSpaceAndItsStates()
     {
         PilotController pilot = Pilot(false);
         Animator animator = pilot.GetComponent<Animator>();
@@ -88,20 +88,6 @@ public class EffectTests : GameTest
         Run(4.6f);
         Assert.True(animator.GetBool("relax"));
         Assert.Contains(animator.GetFloat("relaxNum"), new[] { 1f / 7, 2f / 7, 3f / 7, 4f / 7, 1f });
-
-        Application.LoadLevel("Test");
-        animator = Pilot(false, true).GetComponent<Animator>();
-        Run(4.7f);
-        Assert.True(animator.GetBool("menu"));
-        Assert.Contains(animator.GetFloat("menuNum"), new[] { 1f / 3, 2f / 3, 1f });
-    }
-
-    [Fact]
-    public void PilotReactionEndResultThinkAndShootStates()
-    {
-        PilotController pilot = Pilot(false);
-        Animator animator = pilot.GetComponent<Animator>();
-        Run(0.05f);
         pilot.StartReactionAnim(true);
         pilot.StartEndStateAnim();
         pilot.StartResultStateAnim(3);
@@ -115,5 +101,11 @@ public class EffectTests : GameTest
         pilot.ShootStatePilot();
         Run(0.6f);
         Assert.Equal(0, pilot.weightRightHand);
+
+        Application.LoadLevel("Test");
+        animator = Pilot(false, true).GetComponent<Animator>();
+        Run(4.7f);
+        Assert.True(animator.GetBool("menu"));
+        Assert.Contains(animator.GetFloat("menuNum"), new[] { 1f / 3, 2f / 3, 1f });
     }
 }

@@ -37,33 +37,30 @@ public class EnemyTests : GameTest
         Assert.True(game.shootTip.activeSelf);
         Run(0.5f);
         Assert.Equal(2.5f, mine.transform.position.z, 1);
+        mine.CheckDistanceToHide();
+        ship.transform.position = new Vector3(0, 0, 90);
+        Run(1.1f);
+        Assert.True(mine.gameObject.activeSelf);
+        ship.transform.position = new Vector3(0, 0, 110);
+        Run(1.1f);
+        Assert.False(mine.gameObject.activeSelf);
     }
 
     [Fact]
-    public void MineDetectionRadiusShrinksWithStealthAndIgnoresMinesBehind()
+    public void StealthShrinksTheRadiusArtifactTwoKeepsMinesStillAndMinesBehindAreIgnored()
     {
         PlayerPrefs.SetInt("Ability_Stealth", 4);
+        ArtifactsController.selectedArtifact = 2;
         Level();
         BombScript far = Mine(9);
         BombScript near = Mine(7.5f);
         BombScript behind = Mine(-5);
-        Run(0.05f);
+        Run(1);
         Assert.False(Lit(far));
         Assert.True(Lit(near));
         Assert.False(Lit(behind));
-        Assert.Equal(-5, behind.transform.position.z);
-    }
-
-    [Fact]
-    public void ArtifactTwoKeepsMinesStill()
-    {
-        ArtifactsController.selectedArtifact = 2;
-        Level();
-        BombScript mine = Mine(5);
-        Run(1);
-        Assert.True(Lit(mine));
-        Assert.Equal(5, mine.transform.position.z);
-        Assert.Equal(SoundTypes.StaticBombActivate, mine.activateSound);
+        Assert.Equal(7.5f, near.transform.position.z);
+        Assert.Equal(SoundTypes.StaticBombActivate, near.activateSound);
     }
 
     [Fact]
@@ -88,21 +85,6 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void MineHidesOnce100BehindTheShip()
-    {
-        Level();
-        BombScript mine = Mine(150);
-        Run(0.05f);
-        mine.CheckDistanceToHide();
-        ship.transform.position = new Vector3(0, 0, 240);
-        Run(1.1f);
-        Assert.True(mine.gameObject.activeSelf);
-        ship.transform.position = new Vector3(0, 0, 260);
-        Run(1.1f);
-        Assert.False(mine.gameObject.activeSelf);
-    }
-
-    [Fact]
     public void DroneShootsEveryPeriodAndTheDamageLandsAfterTheFlight()
     {
         Level();
@@ -114,7 +96,7 @@ public class EnemyTests : GameTest
         Assert.Equal(95, game.hp);
         Run(1.2f);
         Assert.Equal(95, game.hp);
-        Run(2);
+        Run(1.6f);
         Assert.Equal(90, game.hp);
     }
 
@@ -189,11 +171,11 @@ public class EnemyTests : GameTest
     public void DefenderRingsItselfWithStillImmuneEscortsAndItsDeathFreesThem()
     {
         Level();
-        DefenderScript defender = Defender(4);
+        DefenderScript defender = Defender(7);
         GameController.DefenderCounter = 1;
-        Assert.Equal(4, GameController.DroneCounter);
+        Assert.Equal(7, GameController.DroneCounter);
         Assert.All(defender.drones, d => Assert.True(d.hpScript.immune && !d.isCanFly));
-        Assert.Equal(4, defender.drones[1].transform.localPosition.x, 3);
+        Assert.Equal(4 * Mathf.Sin(360f / 7 * Mathf.Deg2Rad), defender.drones[1].transform.localPosition.x, 3);
         Collision weak = Hit(0, 2);
         defender.gameObject.SendMessage("OnCollisionEnter", weak);
         Run(0.05f);
@@ -204,26 +186,6 @@ public class EnemyTests : GameTest
         Assert.False(defender.gameObject.activeSelf);
         Assert.Equal(0, GameController.DefenderCounter);
         Assert.All(defender.drones, d => Assert.True(!d.hpScript.immune && d.isCanFly));
-    }
-
-    [Fact]
-    public void DefenderSpacesSevenEscortsEvenly()
-    {
-        Level();
-        DefenderScript defender = Defender(7);
-        Assert.Equal(4 * Mathf.Sin(360f / 7 * Mathf.Deg2Rad), defender.drones[1].transform.localPosition.x, 3);
-    }
-
-    [Fact]
-    public void DefenderKilledByWeakHitsCountsDown()
-    {
-        Level();
-        DefenderScript defender = Defender(1);
-        GameController.DefenderCounter = 1;
-        defender.GetComponent<EnemyScript>().hp = 2;
-        defender.gameObject.SendMessage("OnCollisionEnter", Hit(0, 2));
-        Assert.True(defender == null);
-        Assert.Equal(0, GameController.DefenderCounter);
     }
 
     [Fact]

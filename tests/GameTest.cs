@@ -7,10 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>
-/// Each test starts from an empty scene with the statics it reads reset; Level() builds the
-/// parts a level shares, as the level's scene would hold them.
-/// </summary>
+// Each test starts from an empty scene with the statics it reads reset.
 public abstract class GameTest
 {
     protected SoundController sound;
@@ -21,6 +18,7 @@ public abstract class GameTest
     protected ScoreManager score;
     protected ScoreResults results;
     protected GameObject portal;
+    protected Mesh[] bossMeshes = { new Mesh(), new Mesh(), new Mesh() };
 
     protected GameTest()
     {
@@ -123,10 +121,7 @@ public abstract class GameTest
         return prefab;
     }
 
-    /// <summary>
-    /// The shared parts of a level: sound, particles, a still ship at the origin, the game
-    /// controller, the projectile pools and the score screen. Runs one frame for their Starts.
-    /// </summary>
+    // A level's shared parts, a still ship at the origin among them, after one frame.
     protected void Level()
     {
         portal = Obj("Portal");
@@ -201,9 +196,7 @@ public abstract class GameTest
         return new RocketLaunch.RocketCurveParam { flyCurve = new AnimationCurve(new Keyframe(0, 0)), amplitudeRange = new Vector2(0, 0), flyTimeRange = new Vector2(2, 3) };
     }
 
-    /// <summary>
-    /// A boss with 300 hp, three phases, four rocket spawn points and eight speech lines.
-    /// </summary>
+    // A boss with 300 hp, three phases, four rocket spawn points and eight speech lines.
     protected GameObject Boss(Vector3 position)
     {
         GameObject go = Obj("Boss", position);
@@ -219,7 +212,7 @@ public abstract class GameTest
         GameObject model = Obj("Boss Model", default, go.transform);
         model.AddComponent<MeshFilter>();
         Set(catchUp, "bossModelObject", model);
-        Set(catchUp, "bossMeshes", new[] { new Mesh(), new Mesh(), new Mesh() });
+        Set(catchUp, "bossMeshes", bossMeshes);
         Set(catchUp, "DamagePoints", new[] { go.transform, go.transform, go.transform });
         BossArming arming = go.AddComponent<BossArming>();
         arming.gameControll = game;

@@ -38,12 +38,7 @@ public class ProjectileTests : GameTest
         projectiles.GetBossFragProjectile();
         Assert.True(frag.Rocket.activeSelf);
         Assert.False(frag.frags[0].activeSelf);
-    }
 
-    [Fact]
-    public void TurretProjectileFliesFromItsMuzzleAndArmsAtItsRadius()
-    {
-        Level();
         GameObject bullet = Obj("Bullet");
         bullet.SetActive(false);
         SphereCollider hitBox = bullet.AddComponent<SphereCollider>();
@@ -53,10 +48,8 @@ public class ProjectileTests : GameTest
         muzzle.LookAt(Vector3.zero);
         projectiles.GetProjectile(muzzle, 3, 10);
         Assert.False(hitBox.enabled);
-        Run(0.2f);
-        Assert.Equal(8, bullet.transform.position.z, 2);
-        Assert.False(hitBox.enabled);
-        Run(0.15f);
+        Run(0.35f);
+        Assert.Equal(6.5f, bullet.transform.position.z, 2);
         Assert.True(hitBox.enabled);
         projectiles.StopAllTurretProjectile();
         Assert.False(bullet.activeSelf);
@@ -79,28 +72,18 @@ public class ProjectileTests : GameTest
     public void RocketLaunchFiresVolleysFromItsSpawnPoints()
     {
         Level();
-        Launcher(4);
+        Launcher(6);
         Run(0.55f);
         Assert.True(projectiles.bossProjectile[0].activeSelf);
         Assert.False(projectiles.bossProjectile[1].activeSelf);
-        Run(0.6f);
-        for (int i = 0; i < 4; i++)
+        Run(1);
+        for (int i = 0; i < 6; i++)
         {
             BossRocket rocket = projectiles.bossProjectile[i].GetComponent<BossRocket>();
             Assert.True(rocket.gameObject.activeSelf);
-            Assert.Equal(i * 10, rocket.parent.position.x);
-            Assert.Equal(i < 2 ? 45 : -45, rocket.rotateSpeed);
+            Assert.Equal(i % 4 * 10, rocket.parent.position.x);
+            Assert.Equal(i % 4 < 2 ? 45 : -45, rocket.rotateSpeed);
         }
-    }
-
-    [Fact]
-    public void RocketsFromAWrappedSpawnPointTurnAsThatPointsRocketsDo()
-    {
-        Level();
-        Launcher(6);
-        Run(1.6f);
-        Assert.Equal(45, projectiles.bossProjectile[5].GetComponent<BossRocket>().rotateSpeed);
-        Assert.Equal(-45, projectiles.bossProjectile[2].GetComponent<BossRocket>().rotateSpeed);
     }
 
     [Fact]

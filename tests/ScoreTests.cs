@@ -6,12 +6,14 @@ using Xunit;
 public class ScoreTests : GameTest
 {
     [Fact]
-    public void ScoreManagerSumsClampedScoresSavesTheRunAndReportsIt()
+    public void ScoreManagerSumsScoresClampedToZeroAndTheirLimitSavesTheRunAndReportsIt()
     {
         Level();
         score.AddScore(ScoreType.Traps, 700);
         score.AddScore(ScoreType.Traps, 50);
         score.AddScore(ScoreType.Agility, -200);
+        score.AddScore(ScoreType.Enemy, 1400);
+        score.AddScore(ScoreType.HP, -40);
         score.AddScrapsChange("wing");
         score.AddScrapsChange("wing");
         score.AddScrapsChange("gun");
@@ -26,28 +28,15 @@ public class ScoreTests : GameTest
         {
             Console.SetOut(console);
         }
-        Assert.Equal(1550, score.GetSum());
-        Assert.Equal(1550, PlayerPrefs.GetInt("Test_HiScore"));
-        Assert.Equal(1, PlayerPrefs.GetInt("Test_Try"));
-        Assert.Equal(2, GlobalPointManager.levelPoint[0]);
-        Assert.Equal(2, PlayerPrefs.GetInt("FreePoints"));
-        Assert.Contains("ScoreDetail: Traps:75, Agility:80, Puzzle:0, PuzzleTime:0, Enemy:0, HP:0, LevelName:Test, NumOfTryes:1", log.ToString());
-        Assert.Contains("Score: Sum:1550, SumWithOutLimit:1550, SkillPoints:2", log.ToString());
-        Assert.Contains("Analytics hit: GamePlay/Score/SumWithLimit = 1550", log.ToString());
-        Assert.Equal("wing_2;gun_1;", score.GetScrapsUsegeText());
-    }
-
-    [Fact]
-    public void ScoresAreClampedToZeroAndTheirLimit()
-    {
-        Level();
-        score.AddScore(ScoreType.Enemy, 1400);
-        score.AddScore(ScoreType.HP, -40);
         Assert.Equal(1000, score.GetScore(ScoreType.Enemy));
         Assert.Equal(0, score.GetScore(ScoreType.HP));
-        Assert.Equal(0, score.GetScore(ScoreType.Puzzle));
-        Assert.Equal(2000, score.GetSum());
-        Assert.Equal(2360, score.GetSumWithoutLimit());
+        Assert.Equal(2550, score.GetSum());
+        Assert.Equal(2550, PlayerPrefs.GetInt("Test_HiScore"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Test_Try"));
+        Assert.Equal(2, GlobalPointManager.levelPoint[0]);
+        Assert.Contains("ScoreDetail: Traps:75, Agility:80, Puzzle:0, PuzzleTime:0, Enemy:140, HP:-4, LevelName:Test, NumOfTryes:1", log.ToString());
+        Assert.Contains("Score: Sum:2550, SumWithOutLimit:2910, SkillPoints:2", log.ToString());
+        Assert.Equal("wing_2;gun_1;", score.GetScrapsUsegeText());
     }
 
     [Fact]

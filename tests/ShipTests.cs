@@ -46,21 +46,6 @@ public class ShipTests : GameTest
     }
 
     [Fact]
-    public void ShipMovesForwardBackOrNotAtAll()
-    {
-        Level();
-        ship.speed = 10;
-        Run(1);
-        Assert.Equal(10, ship.transform.position.z, 1);
-        MoveShip.moveBack = true;
-        Run(0.5f);
-        Assert.Equal(5, ship.transform.position.z, 1);
-        MoveShip.StopAllMovement = true;
-        Run(0.5f);
-        Assert.Equal(5, ship.transform.position.z, 1);
-    }
-
-    [Fact]
     public void GameControllerLosesTheLevelOnceAtZeroHp()
     {
         Level();

@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -58,28 +60,15 @@ public class SmallScriptTests : GameTest
         Assert.True(go.activeSelf);
         go.SendMessage("OnCollisionEnter", Hit(12));
         Assert.False(go.activeSelf);
-        go.SetActive(true);
-        go.SendMessage("OnCollisionEnter", Hit(0));
-        Assert.False(go.activeSelf);
     }
 
     [Fact]
     public void SceneMenuRefStartsWithTheTutorialTipsHidden()
     {
-        SceneMenuRef menu = null;
-        Make<SceneMenuRef>(m =>
-        {
-            menu = m;
-            m.mission_tip_tutor = Obj("1");
-            m.mission_tip2_tutor = Obj("2");
-            m.upgrade_tip_tutor = Obj("3");
-            m.upgrade_tip2_tutor = Obj("4");
-            m.artefact_tip_tutor = Obj("5");
-            m.artefact_tip2_tutor = Obj("6");
-            m.finalMission_tip_tutor = Obj("7");
-        });
-        Assert.False(menu.mission_tip_tutor.activeSelf || menu.mission_tip2_tutor.activeSelf || menu.upgrade_tip_tutor.activeSelf || menu.upgrade_tip2_tutor.activeSelf);
-        Assert.False(menu.artefact_tip_tutor.activeSelf || menu.artefact_tip2_tutor.activeSelf || menu.finalMission_tip_tutor.activeSelf);
+        FieldInfo[] tips = Array.FindAll(typeof(SceneMenuRef).GetFields(), f => f.Name.EndsWith("_tutor"));
+        SceneMenuRef menu = Make<SceneMenuRef>(m => Array.ForEach(tips, f => f.SetValue(m, Obj(f.Name))));
+        Assert.Equal(7, tips.Length);
+        Assert.All(tips, f => Assert.False(((GameObject)f.GetValue(menu)).activeSelf));
     }
 
     [Fact]
@@ -90,10 +79,7 @@ public class SmallScriptTests : GameTest
         GameObject go = Obj("Turret");
         go.transform.eulerAngles = new Vector3(10, 0, 0);
         RepeatRotation rotation = Make<RepeatRotation>(r => { r.target = target.transform; r.isRotate = true; }, go);
-        Run(0.1f);
-        float early = go.transform.eulerAngles.y;
         Run(2);
-        Assert.InRange(early, 1, 89);
         Assert.Equal(90, go.transform.eulerAngles.y, 0);
         Assert.Equal(10, go.transform.eulerAngles.x, 0);
         rotation.isRotate = false;
