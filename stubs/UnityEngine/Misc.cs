@@ -28,7 +28,8 @@ namespace UnityEngine
 
         public static float Range(float min, float max)
         {
-            return min + (float)random.NextDouble() * (max - min);
+            // Both ends included.
+            return min + (float)random.Next(0, 1 << 24) / ((1 << 24) - 1) * (max - min);
         }
     }
 
