@@ -16,13 +16,18 @@ static class Program
         // The level the menu picked.
         GlobalPointManager.currentLevelName = "BossFight";
         Application.LoadLevel("BossFight_Briefing");
-        BuildBriefing();
+        AudioSource brief = BuildBriefing();
         Console.WriteLine("Briefing: " + Application.loadedLevelName);
         float time = 0;
         while (Application.loadedLevelName != GlobalPointManager.currentLevelName)
         {
             Host.RunFrame(FrameTime);
             time += FrameTime;
+            if (brief != null && brief.isPlaying)
+            {
+                Console.WriteLine("Briefing speech at " + time.ToString("F1") + " s: " + brief.clip.name + ", " + brief.clip.length + " s");
+                brief = null;
+            }
         }
         Console.WriteLine("Level loaded after " + time.ToString("F1") + " s: " + Application.loadedLevelName);
 
@@ -99,10 +104,10 @@ static class Program
         go.SetActive(true);
     }
 
-    static void BuildBriefing()
+    static AudioSource BuildBriefing()
     {
         BuildSounds();
-        Make("BriefSource", null, Vector3.zero).AddComponent<AudioSource>();
+        AudioSource brief = Make("BriefSource", null, Vector3.zero).AddComponent<AudioSource>();
         GameObject fadePrefab = Host.Prefab("Fade");
         fadePrefab.AddComponent<Renderer>().sharedMaterial = new Material();
         GameObject go = new GameObject("Fade In Menu");
@@ -111,6 +116,7 @@ static class Program
         fade.fadePrefab = fadePrefab;
         fade.allUI = go.AddComponent<CanvasGroup>();
         go.SetActive(true);
+        return brief;
     }
 
     static GameObject BuildRocket(string name, bool frag, AnimationCurve acceleration)
