@@ -136,7 +136,7 @@ namespace UnityEngine
 
         public static GameObject Prefab(string name)
         {
-            return new GameObject(name, true);
+            return new GameObject(name, false);
         }
 
         public static void PressKeys(params KeyCode[] keys)

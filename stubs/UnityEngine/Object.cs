@@ -76,7 +76,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool prefab;
+        internal bool inScene;
         internal bool wasActive;
         bool active = true;
         public int layer;
@@ -85,16 +85,16 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name) : this(name, false)
+        public GameObject(string name) : this(name, true)
         {
             Runtime.objects.Add(this);
             Runtime.Refresh(this);
         }
 
-        internal GameObject(string name, bool prefab)
+        internal GameObject(string name, bool inScene)
         {
             this.name = name;
-            this.prefab = prefab;
+            this.inScene = inScene;
             Transform t = new Transform();
             t.gameObject = this;
             components.Add(t);
@@ -117,7 +117,7 @@ namespace UnityEngine
                 if (!active || destroyed)
                     return false;
                 Transform parent = transform.parent;
-                return parent == null ? !prefab && Runtime.objects.Contains(this) : parent.gameObject.activeInHierarchy;
+                return parent == null ? inScene : parent.gameObject.activeInHierarchy;
             }
         }
 
@@ -399,6 +399,7 @@ namespace UnityEngine
             go.destroyed = true;
             if (go.transform.parent != null)
                 go.transform.parent.children.Remove(go.transform);
+            go.inScene = false;
             objects.Remove(go);
         }
 
@@ -419,7 +420,9 @@ namespace UnityEngine
         /// </summary>
         internal static void Clear()
         {
-            List<GameObject> roots = objects.FindAll(go => go.transform.parent == null && !go.prefab);
+            List<GameObject> roots = objects.FindAll(go => go.transform.parent == null);
+            foreach (GameObject go in objects)
+                go.inScene = false;
             objects.Clear();
             foreach (GameObject go in roots)
                 Destroy(go);
@@ -529,6 +532,8 @@ namespace UnityEngine
             }
             if (place != null)
                 place(root.transform);
+            foreach (GameObject go in made)
+                go.inScene = true;
             objects.AddRange(made);
             Refresh(root);
             return (T)map[original];
