@@ -40,7 +40,7 @@ public class BossFightSounds : MonoBehaviour {
         {
             SoundController.GetInstance().needUpdate = true;
             SoundController.GetInstance().masterVolume = Mathf.Lerp(SoundController.GetInstance().masterVolume, 0, Time.deltaTime * speed);
-            if(SoundController.GetInstance().masterVolume < -1)
+            if(SoundController.GetInstance().masterVolume > -1)
             {
                 SoundController.GetInstance().needUpdate = true;
                 SoundController.GetInstance().masterVolume = 0;

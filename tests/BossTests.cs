@@ -70,6 +70,8 @@ public class BossTests : GameTest
         Run(1.5f);
         Assert.False(voice.isPlaying);
         Run(0.1f);
+        Assert.True(sound.masterVolume < -1);
+        Run(5);
         Assert.Equal(0, sound.masterVolume);
     }
 
