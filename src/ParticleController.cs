@@ -140,6 +140,7 @@ public class ParticleController : MonoBehaviour
             array[i].position = position;
             array[i].velocity = velocity;
             array[i].startLifetime = lifeTime;
+            array[i].remainingLifetime = lifeTime;
         }
         particleSys.SetParticles(array, particleSys.particleCount);
     }
@@ -177,6 +178,7 @@ public class ParticleController : MonoBehaviour
             if (lifeTime > 0f)
             {
                 array[i].startLifetime = lifeTime;
+                array[i].remainingLifetime = lifeTime;
             }
             array[i].position = position;
             array[i].color = color;
@@ -198,6 +200,7 @@ public class ParticleController : MonoBehaviour
             if (lifeTime > 0f)
             {
                 array[i].startLifetime = lifeTime;
+                array[i].remainingLifetime = lifeTime;
             }
             array[i].position = position;
             array[i].rotation3D = rotation;

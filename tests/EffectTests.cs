@@ -28,13 +28,14 @@ public class EffectTests : GameTest
         particles.AddParticleEffectOnMesh(Obj("Model", new Vector3(0, 0, 5)).transform, mesh, particles.shieldParticle, 3);
         Assert.All(All(particles.shieldParticle), p => Assert.Equal(new Vector3(1, 0, 5), p.position));
 
-        particles.AddParticleEffect(new Vector3(1, 1, 1), particles.lightningParticle, 1, 2, 0, Color.red);
+        particles.AddParticleEffect(new Vector3(1, 1, 1), particles.lightningParticle, 1, 2, 4, Color.red);
         particles.AddParticleEffect(Vector3.zero, particles.lightningParticle, 1, 0, 3, new Vector3(0, 90, 0));
         ParticleSystem.Particle[] both = All(particles.lightningParticle);
         Assert.Equal(new Color32(255, 0, 0, 255), both[0].color);
         Assert.Equal(2, both[0].size);
+        Assert.Equal(4, both[0].remainingLifetime);
         Assert.Equal(1, both[1].size);
-        Assert.Equal(3, both[1].startLifetime);
+        Assert.Equal(3, both[1].remainingLifetime);
         Assert.Equal(new Vector3(0, 90, 0), both[1].rotation3D);
     }
 

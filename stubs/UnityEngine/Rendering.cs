@@ -183,7 +183,7 @@ namespace UnityEngine
             public float size;
             public Color32 color;
             public Vector3 rotation3D;
-            internal float age;
+            public float remainingLifetime;
         }
 
         public int particleCount
@@ -196,7 +196,7 @@ namespace UnityEngine
             if (!Runtime.particleSystems.Contains(this))
                 Runtime.particleSystems.Add(this);
             for (int i = 0; i < count; i++)
-                particles.Add(new Particle { position = transform.position, startLifetime = startLifetime, size = startSize, color = Color.white });
+                particles.Add(new Particle { position = transform.position, startLifetime = startLifetime, remainingLifetime = startLifetime, size = startSize, color = Color.white });
         }
 
         public int GetParticles(Particle[] array)
@@ -217,9 +217,9 @@ namespace UnityEngine
             for (int i = particles.Count - 1; i >= 0; i--)
             {
                 Particle p = particles[i];
-                p.age += deltaTime;
+                p.remainingLifetime -= deltaTime;
                 p.position += p.velocity * deltaTime;
-                if (p.age >= p.startLifetime)
+                if (p.remainingLifetime <= 0)
                     particles.RemoveAt(i);
                 else
                     particles[i] = p;
