@@ -128,8 +128,8 @@ public class CatchUpScript : MonoBehaviour {
         if (DamagePoints.Length > 0)
         {
             dt = DamagePoints[curPhase];
-            lastDamagePoint = dt;
         }
+        lastDamagePoint = dt;
         return dt;
     }
 }

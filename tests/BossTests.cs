@@ -127,6 +127,7 @@ public class BossTests : GameTest
         GameObject boss = Boss(new Vector3(0, 0, 5));
         EnemyScript hp = boss.GetComponent<EnemyScript>();
         MeshFilter model = boss.GetComponentInChildren<MeshFilter>();
+        Set(boss.GetComponent<CatchUpScript>(), "DamagePoints", new Transform[0]);
         hp.hp = 201;
         Run(0.1f);
         Assert.Null(model.mesh);
