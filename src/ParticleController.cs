@@ -85,8 +85,7 @@ public class ParticleController : MonoBehaviour
     {
         // The public ParticleSystem fields stay null until this Start has run, because every
         // effect instance is created here under one container.
-        GameObject gameObject = new GameObject("Particle Container");
-        this.ParticleContainer = gameObject.transform;
+        this.ParticleContainer = new GameObject("Particle Container").transform;
         this.vaultRocketParticle = this.InitParticle(this.VaultRocketPref);
         this.simplyRocketParticle = this.InitParticle(this.SimplyRocketPref);
         this.powerfulRocketParticle = this.InitParticle(this.PowerfulRocketPref);
@@ -103,16 +102,16 @@ public class ParticleController : MonoBehaviour
         this.gatlingFlareParticle = this.InitParticle(this.GatlingFlareParticlePref);
         // The portal effect is moved under the scene's portal when SceneSettings has one;
         // otherwise it stays in the container. A SceneSettings must exist in the scene.
-        Transform transform = this.InitParticle(this.portalParticlePref).transform;
-        if (UnityEngine.Object.FindObjectOfType<SceneSettings>().portal != null)
+        Transform portalParticle = this.InitParticle(this.portalParticlePref).transform;
+        if (FindObjectOfType<SceneSettings>().portal != null)
         {
-            transform.parent = UnityEngine.Object.FindObjectOfType<SceneSettings>().portal.transform;
+            portalParticle.parent = FindObjectOfType<SceneSettings>().portal.transform;
         }
     }
 
     public static ParticleController GetInstance()
     {
-        return ParticleController._Instance;
+        return _Instance;
     }
 
     private void Update()
@@ -122,9 +121,9 @@ public class ParticleController : MonoBehaviour
     private ParticleSystem InitParticle(GameObject pref)
     {
         // The prefab needs a ParticleSystem on its root object, or the returned field is null.
-        GameObject gameObject = UnityEngine.Object.Instantiate(pref);
-        gameObject.transform.parent = this.ParticleContainer;
-        return gameObject.GetComponent<ParticleSystem>();
+        GameObject particleObject = Instantiate(pref);
+        particleObject.transform.parent = this.ParticleContainer;
+        return particleObject.GetComponent<ParticleSystem>();
     }
 
     public void AddDynamicParticleEffect(Vector3 position, ParticleSystem particleSys, int particleAmount, Vector3 velocity, float lifeTime)
@@ -133,92 +132,91 @@ public class ParticleController : MonoBehaviour
         // particleAmount entries are treated as the ones just emitted. Each particle gets a fixed
         // velocity and a lifetime, so a projectile particle can die exactly on arrival.
         particleSys.Emit(particleAmount);
-        ParticleSystem.Particle[] array = new ParticleSystem.Particle[particleSys.particleCount];
-        particleSys.GetParticles(array);
-        for (int i = array.Length - 1; i >= array.Length - particleAmount; i--)
+        ParticleSystem.Particle[] particles = new ParticleSystem.Particle[particleSys.particleCount];
+        particleSys.GetParticles(particles);
+        for (int i = particles.Length - 1; i >= particles.Length - particleAmount; i--)
         {
-            array[i].position = position;
-            array[i].velocity = velocity;
-            array[i].startLifetime = lifeTime;
-            array[i].remainingLifetime = lifeTime;
+            particles[i].position = position;
+            particles[i].velocity = velocity;
+            particles[i].startLifetime = lifeTime;
+            particles[i].remainingLifetime = lifeTime;
         }
-        particleSys.SetParticles(array, particleSys.particleCount);
+        particleSys.SetParticles(particles, particleSys.particleCount);
     }
 
     public void AddParticleEffectOnMesh(Transform transModel, Mesh mesh, ParticleSystem particleSys, int particleCount)
     {
         particleSys.Emit(particleCount);
-        ParticleSystem.Particle[] array = new ParticleSystem.Particle[particleSys.particleCount];
-        int num = 0;
-        particleSys.GetParticles(array);
-        for (int i = array.Length - 1; i >= array.Length - particleCount; i--)
+        ParticleSystem.Particle[] particles = new ParticleSystem.Particle[particleSys.particleCount];
+        particleSys.GetParticles(particles);
+        for (int i = particles.Length - 1; i >= particles.Length - particleCount; i--)
         {
             // The int overload of Random.Range excludes its maximum, so the index is always a
             // valid vertex.
-            num = UnityEngine.Random.Range(0, mesh.vertexCount);
+            int vertexIndex = UnityEngine.Random.Range(0, mesh.vertexCount);
             // TransformPoint turns the mesh-local vertex into world space, so particles appear on
             // the model where it stands now.
-            array[i].position = transModel.TransformPoint(mesh.vertices[num]);
+            particles[i].position = transModel.TransformPoint(mesh.vertices[vertexIndex]);
         }
-        particleSys.SetParticles(array, particleSys.particleCount);
+        particleSys.SetParticles(particles, particleSys.particleCount);
     }
 
     public void AddParticleEffect(Vector3 position, ParticleSystem particleSys, int particleAmount, float size, float lifeTime, Color color)
     {
         particleSys.Emit(particleAmount);
-        ParticleSystem.Particle[] array = new ParticleSystem.Particle[particleSys.particleCount];
-        particleSys.GetParticles(array);
-        for (int i = array.Length - 1; i >= array.Length - particleAmount; i--)
+        ParticleSystem.Particle[] particles = new ParticleSystem.Particle[particleSys.particleCount];
+        particleSys.GetParticles(particles);
+        for (int i = particles.Length - 1; i >= particles.Length - particleAmount; i--)
         {
             // A size or lifeTime of 0 or less keeps the value the system gave the particle.
             if (size > 0f)
             {
-                array[i].size = size;
+                particles[i].size = size;
             }
             if (lifeTime > 0f)
             {
-                array[i].startLifetime = lifeTime;
-                array[i].remainingLifetime = lifeTime;
+                particles[i].startLifetime = lifeTime;
+                particles[i].remainingLifetime = lifeTime;
             }
-            array[i].position = position;
-            array[i].color = color;
+            particles[i].position = position;
+            particles[i].color = color;
         }
-        particleSys.SetParticles(array, particleSys.particleCount);
+        particleSys.SetParticles(particles, particleSys.particleCount);
     }
 
     public void AddParticleEffect(Vector3 position, ParticleSystem particleSys, int particleAmount, float size, float lifeTime, Vector3 rotation)
     {
         particleSys.Emit(particleAmount);
-        ParticleSystem.Particle[] array = new ParticleSystem.Particle[particleSys.particleCount];
-        particleSys.GetParticles(array);
-        for (int i = array.Length - 1; i >= array.Length - particleAmount; i--)
+        ParticleSystem.Particle[] particles = new ParticleSystem.Particle[particleSys.particleCount];
+        particleSys.GetParticles(particles);
+        for (int i = particles.Length - 1; i >= particles.Length - particleAmount; i--)
         {
             if (size > 0f)
             {
-                array[i].size = size;
+                particles[i].size = size;
             }
             if (lifeTime > 0f)
             {
-                array[i].startLifetime = lifeTime;
-                array[i].remainingLifetime = lifeTime;
+                particles[i].startLifetime = lifeTime;
+                particles[i].remainingLifetime = lifeTime;
             }
-            array[i].position = position;
-            array[i].rotation3D = rotation;
+            particles[i].position = position;
+            particles[i].rotation3D = rotation;
         }
-        particleSys.SetParticles(array, particleSys.particleCount);
+        particleSys.SetParticles(particles, particleSys.particleCount);
     }
 
     public void AddExplosionEffect(Vector3 position, ParticleSystem particleSys, int particleAmount)
     {
         particleSys.Emit(particleAmount);
-        ParticleSystem.Particle[] array = new ParticleSystem.Particle[particleSys.particleCount];
-        particleSys.GetParticles(array);
-        for (int i = array.Length - 1; i >= array.Length - particleAmount; i--)
+        ParticleSystem.Particle[] particles = new ParticleSystem.Particle[particleSys.particleCount];
+        particleSys.GetParticles(particles);
+        for (int i = particles.Length - 1; i >= particles.Length - particleAmount; i--)
         {
             // Adding position (rather than assigning it) keeps the spread that the emitter's shape
             // gave each particle and moves that whole burst to the point.
-            array[i].position += position;
+            particles[i].position += position;
         }
-        particleSys.SetParticles(array, particleSys.particleCount);
+        particleSys.SetParticles(particles, particleSys.particleCount);
     }
 }
