@@ -17,7 +17,7 @@ public class ProjectileController : MonoBehaviour
     private int curPlayerProjectile;
     private int curBossProjectile;
     private int curBossFragProjectile;
-    private GameController GControll;
+    private GameController gameController;
     private static ProjectileController _inst;
 
     private void Awake()
@@ -27,14 +27,14 @@ public class ProjectileController : MonoBehaviour
 
     public static ProjectileController GetInstance()
     {
-        return ProjectileController._inst;
+        return _inst;
     }
 
     private void Start()
     {
         this.curProjectile = 0;
         this.curPlayerProjectile = 0;
-        this.GControll = UnityEngine.Object.FindObjectOfType<GameController>();
+        this.gameController = FindObjectOfType<GameController>();
     }
 
     private void Update()
@@ -52,10 +52,10 @@ public class ProjectileController : MonoBehaviour
         this.curProjectile %= this.projectiles.Length;
     }
 
-    public void GetPlayerProjectile(Transform startTrans, Vector3 TargetPos, float activateRadius, float speed)
+    public void GetPlayerProjectile(Transform startTrans, Vector3 targetPos, float activateRadius, float speed)
     {
         this.playerProjectile[this.curPlayerProjectile].transform.position = startTrans.position;
-        this.playerProjectile[this.curPlayerProjectile].transform.LookAt(TargetPos);
+        this.playerProjectile[this.curPlayerProjectile].transform.LookAt(targetPos);
         this.playerProjectile[this.curPlayerProjectile].SetActive(true);
         this.playerProjectile[this.curPlayerProjectile].GetComponent<TurretProjectile>().myStart(activateRadius, speed);
         this.curPlayerProjectile++;
@@ -73,18 +73,18 @@ public class ProjectileController : MonoBehaviour
 
     public GameObject GetBossFragProjectile()
     {
-        GameObject gameObject = this.bossFragProjectile[this.curBossFragProjectile];
-        gameObject.SetActive(true);
-        BossRocket component = gameObject.GetComponent<BossRocket>();
+        GameObject result = this.bossFragProjectile[this.curBossFragProjectile];
+        result.SetActive(true);
+        BossRocket rocket = result.GetComponent<BossRocket>();
         // A reused rocket is put back to its unexploded look: body shown, every frag hidden.
-        component.Rocket.SetActive(true);
-        for (int i = 0; i < component.frags.Length; i++)
+        rocket.Rocket.SetActive(true);
+        for (int i = 0; i < rocket.frags.Length; i++)
         {
-            component.frags[i].SetActive(false);
+            rocket.frags[i].SetActive(false);
         }
         this.curBossFragProjectile++;
         this.curBossFragProjectile %= this.bossFragProjectile.Length;
-        return gameObject;
+        return result;
     }
 
     public void GetDroneProjectile(Transform startTrans, ParticleSystem particleSys, Vector3 targetPos, float flyTime, int damage)
@@ -98,11 +98,11 @@ public class ProjectileController : MonoBehaviour
         // units over 1.5 s gives 20 units/s. Damage lands at the target position taken at launch
         // after flyTime, whether or not anything is hit on the way.
         float speed = Vector3.Distance(startTrans.position, targetPos) / flyTime;
-        Vector3 rot = targetPos - startTrans.position;
-        ParticleController.GetInstance().AddDynamicParticleEffect(startTrans.position, particleSys, 1, rot.normalized * speed, flyTime);
+        Vector3 direction = targetPos - startTrans.position;
+        ParticleController.GetInstance().AddDynamicParticleEffect(startTrans.position, particleSys, 1, direction.normalized * speed, flyTime);
         yield return new WaitForSeconds(flyTime);
         SoundController.GetInstance().Play(SoundTypes.DroneAttack);
-        this.GControll.GetDamage(damage, targetPos, Vector3.up);
+        this.gameController.GetDamage(damage, targetPos, Vector3.up);
         yield break;
     }
 
@@ -114,11 +114,11 @@ public class ProjectileController : MonoBehaviour
     private IEnumerator GetSnipeProjCor(Transform startTrans, ParticleSystem particleSys, Vector3 targetPos, float flyTime, int damage)
     {
         float speed = Vector3.Distance(startTrans.position, targetPos) / flyTime;
-        Vector3 rot = targetPos - startTrans.position;
-        ParticleController.GetInstance().AddDynamicParticleEffect(startTrans.position, particleSys, 1, rot.normalized * speed, flyTime);
+        Vector3 direction = targetPos - startTrans.position;
+        ParticleController.GetInstance().AddDynamicParticleEffect(startTrans.position, particleSys, 1, direction.normalized * speed, flyTime);
         yield return new WaitForSeconds(flyTime);
         SoundController.GetInstance().Play(SoundTypes.SnipeAttack);
-        this.GControll.GetDamage(damage, targetPos, Vector3.up);
+        this.gameController.GetDamage(damage, targetPos, Vector3.up);
         yield break;
     }
 
@@ -130,33 +130,29 @@ public class ProjectileController : MonoBehaviour
     private IEnumerator GetVaultProjCor(Transform startTrans, ParticleSystem particleSys, Vector3 targetPos, float flyTime, int damage)
     {
         float speed = Vector3.Distance(startTrans.position, targetPos) / flyTime;
-        Vector3 rot = targetPos - startTrans.position;
-        ParticleController.GetInstance().AddDynamicParticleEffect(startTrans.position, particleSys, 1, rot.normalized * speed, flyTime);
+        Vector3 direction = targetPos - startTrans.position;
+        ParticleController.GetInstance().AddDynamicParticleEffect(startTrans.position, particleSys, 1, direction.normalized * speed, flyTime);
         // The vault sound plays at launch, while the drone and snipe sounds play on impact.
         SoundController.GetInstance().Play(SoundTypes.VaultShot);
         yield return new WaitForSeconds(flyTime);
-        this.GControll.GetDamage(damage, targetPos, Vector3.up);
+        this.gameController.GetDamage(damage, targetPos, Vector3.up);
         yield break;
     }
 
     public void StopAllTurretProjectile()
     {
         // Only deactivates the objects; the pool cursor keeps its place.
-        GameObject[] array = this.projectiles;
-        for (int i = 0; i < array.Length; i++)
+        foreach (GameObject projectile in this.projectiles)
         {
-            GameObject x = array[i];
-            x.SetActive(false);
+            projectile.SetActive(false);
         }
     }
 
     public void StopAllBossProjectile()
     {
-        GameObject[] array = this.bossProjectile;
-        for (int i = 0; i < array.Length; i++)
+        foreach (GameObject projectile in this.bossProjectile)
         {
-            GameObject x = array[i];
-            x.SetActive(false);
+            projectile.SetActive(false);
         }
     }
 }
