@@ -14,8 +14,8 @@ public class BossArming : RocketLaunch
     public float timerReinforce = 60;
     public float shortTimerReinforce = 30;
 
-    bool reinforseCalled;
-    float reinfoceCalledTime;
+    bool reinforceCalled;
+    float reinforceCalledTime;
 
     /// <summary>
     /// A zero start delay lets rockets resume right after the phase pause.
@@ -36,15 +36,15 @@ public class BossArming : RocketLaunch
         shootingPeriod = fragShootingPeriod;
         StartCoroutine("GenerateRockets_C");
 
-        BossFightSounds boFightSounds = FindObjectOfType<BossFightSounds>();
-        boFightSounds.PlayBossSpeach(boFightSounds.bossSpeech[6]);
+        BossFightSounds bossFightSounds = FindObjectOfType<BossFightSounds>();
+        bossFightSounds.PlayBossSpeach(bossFightSounds.bossSpeech[6]);
     }
 
     public void PreparePhase2()
     {
         // If the delayed elite timer has not fired yet, it is cancelled and the reinforcement
         // countdown starts now. The stop before the start keeps two countdowns from running.
-        if (!reinforseCalled)
+        if (!reinforceCalled)
         {
             StopCoroutine("StartTimerBossTimer_c");
             StopCoroutine("BossTimerReinforcement");
@@ -52,25 +52,25 @@ public class BossArming : RocketLaunch
         }
         StartCoroutine("GenerateDrones_C");
 
-        BossFightSounds boFightSounds = FindObjectOfType<BossFightSounds>();
-        boFightSounds.PlayBossSpeach(boFightSounds.bossSpeech[5]);
+        BossFightSounds bossFightSounds = FindObjectOfType<BossFightSounds>();
+        bossFightSounds.PlayBossSpeach(bossFightSounds.bossSpeech[5]);
     }
 
     public void PreparePhase3()
     {
         // Shortens the remaining countdown only when more than shortTimerReinforce is left. For
         // example, 60 s started 20 s ago leaves 40 s, which is more than 30, so it restarts at 30.
-        if (timerReinforce - (Time.time - reinfoceCalledTime) > shortTimerReinforce)
+        if (timerReinforce - (Time.time - reinforceCalledTime) > shortTimerReinforce)
         {
             StopCoroutine("BossTimerReinforcement");
             timerReinforce = shortTimerReinforce;
             StartCoroutine("BossTimerReinforcement");
-            BossFightSounds boFightSounds = FindObjectOfType<BossFightSounds>();
-            boFightSounds.PlayBossSpeach(boFightSounds.bossSpeech[7]);
+            BossFightSounds bossFightSounds = FindObjectOfType<BossFightSounds>();
+            bossFightSounds.PlayBossSpeach(bossFightSounds.bossSpeech[7]);
         }
     }
 
-    protected override void GenerateRockets(RocketLaunch.RocketCurveParam param, int spawnIndex)
+    protected override void GenerateRockets(RocketCurveParam param, int spawnIndex)
     {
         if (FragRocket)
         {
@@ -102,25 +102,25 @@ public class BossArming : RocketLaunch
     IEnumerator StartTimerBossTimer_c()
     {
         yield return new WaitForSeconds(delayElitReinforce);
-        reinforseCalled = true;
+        reinforceCalled = true;
         StartCoroutine("BossTimerReinforcement");
     }
 
     public IEnumerator BossTimerReinforcement()
     {
-        BossFightSounds boFightSounds = FindObjectOfType<BossFightSounds>();
+        BossFightSounds bossFightSounds = FindObjectOfType<BossFightSounds>();
 
         // The warning line plays only for the full timer. A shortened restart already spoke in
         // PreparePhase3.
         if (timerReinforce != shortTimerReinforce)
         {
             //play voice - to use reinforcement in x seconds
-            boFightSounds.PlayBossSpeach(boFightSounds.bossSpeech[4]);
+            bossFightSounds.PlayBossSpeach(bossFightSounds.bossSpeech[4]);
         }
 
         FindObjectOfType<GameController>().StartEnemyReinforceTimer((int)timerReinforce);
 
-        reinfoceCalledTime = Time.time;
+        reinforceCalledTime = Time.time;
         yield return new WaitForSeconds(timerReinforce);
         // After the countdown, snipers arrive every half droneReinforcePeriod (8 s by default)
         // until the boss is inactive or movement stops.

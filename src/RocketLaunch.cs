@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class RocketLaunch : MonoBehaviour
 {
-    public RocketLaunch.RocketCurveParam[] flyCurves;
+    public RocketCurveParam[] flyCurves;
     public Transform[] mainTargets;
     public Transform[] rocketSpawnPoints;
     public float shootingPeriod = 5f;
@@ -33,7 +33,7 @@ public class RocketLaunch : MonoBehaviour
         {
             // One curve is picked per volley. With the defaults (4 rockets, 0.2 s apart, then a 5
             // s pause), volleys start about 5.8 s apart.
-            RocketLaunch.RocketCurveParam param = this.flyCurves[UnityEngine.Random.Range(0, this.flyCurves.Length)];
+            RocketCurveParam param = this.flyCurves[UnityEngine.Random.Range(0, this.flyCurves.Length)];
             int rocketsCount = 0;
             while (rocketsCount < this.volleySize)
             {
@@ -50,30 +50,30 @@ public class RocketLaunch : MonoBehaviour
         }
     }
 
-    protected virtual void GenerateRockets(RocketLaunch.RocketCurveParam param, int spawnIndex)
+    protected virtual void GenerateRockets(RocketCurveParam param, int spawnIndex)
     {
         SoundController.GetInstance().Play(SoundTypes.BossRocketAppearance);
         // Spawn points are cycled by index, so a volley larger than the point count wraps around.
-        Transform transform = this.rocketSpawnPoints[spawnIndex % this.rocketSpawnPoints.Length];
-        GameObject gameObject = (!this.FragRocket) ? ProjectileController.GetInstance().GetBossProjectile() : ProjectileController.GetInstance().GetBossFragProjectile();
-        gameObject.transform.position = transform.position;
-        gameObject.transform.rotation = this._transform.rotation;
-        BossRocket component = gameObject.GetComponent<BossRocket>();
-        component.MyAwake(spawnIndex % 2 == 0);
+        Transform spawnPoint = this.rocketSpawnPoints[spawnIndex % this.rocketSpawnPoints.Length];
+        GameObject rocketObject = this.FragRocket ? ProjectileController.GetInstance().GetBossFragProjectile() : ProjectileController.GetInstance().GetBossProjectile();
+        rocketObject.transform.position = spawnPoint.position;
+        rocketObject.transform.rotation = this._transform.rotation;
+        BossRocket rocket = rocketObject.GetComponent<BossRocket>();
+        rocket.MyAwake(spawnIndex % 2 == 0);
         // Uses the wrapped index, as the spawn point does. With 4 points, points 0 and 1 get +45 and
         // points 2 and 3 get -45, so index 5, which fires from point 1, turns as point 1's rockets do.
-        component.rotateSpeed = ((spawnIndex % this.rocketSpawnPoints.Length >= this.rocketSpawnPoints.Length / 2) ? -45 : 45);
-        component.flyCurve = param.flyCurve;
-        component.target = this.mainTargets[UnityEngine.Random.Range(0, this.mainTargets.Length)];
+        rocket.rotateSpeed = ((spawnIndex % this.rocketSpawnPoints.Length >= this.rocketSpawnPoints.Length / 2) ? -45 : 45);
+        rocket.flyCurve = param.flyCurve;
+        rocket.target = this.mainTargets[UnityEngine.Random.Range(0, this.mainTargets.Length)];
         // The float Random.Range includes both ends; x is the minimum and y the maximum.
-        component.amplitude = UnityEngine.Random.Range(param.amplitudeRange.x, param.amplitudeRange.y);
-        component.flyTime = UnityEngine.Random.Range(param.flyTimeRange.x, param.flyTimeRange.y);
-        component.parent = transform;
-        component.gameControll = this.gameControll;
-        component.Rocket.GetComponent<EnemyScript>().hp = param.hp;
+        rocket.amplitude = UnityEngine.Random.Range(param.amplitudeRange.x, param.amplitudeRange.y);
+        rocket.flyTime = UnityEngine.Random.Range(param.flyTimeRange.x, param.flyTimeRange.y);
+        rocket.parent = spawnPoint;
+        rocket.gameControll = this.gameControll;
+        rocket.Rocket.GetComponent<EnemyScript>().hp = param.hp;
         // Reapplied on every launch because rockets come from a reused pool.
-        component.Rocket.GetComponent<EnemyScript>().gameObject.layer = 8;
-        component.Rocket.GetComponent<ObstacleObject>().CollisionSound = SoundTypes.CollideBomb;
+        rocket.Rocket.layer = 8;
+        rocket.Rocket.GetComponent<ObstacleObject>().CollisionSound = SoundTypes.CollideBomb;
     }
 
     public void StopGenerateRockets()
