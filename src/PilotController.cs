@@ -17,7 +17,7 @@ public class PilotController : MonoBehaviour
     private Vector3 startHelmRot;
     public Transform handle;
     private Transform handleTarget;
-    private Vector3 starthandleRot;
+    private Vector3 startHandleRot;
     public Transform shootJoystick;
     private Transform shootJoystickTarget;
     private Vector3 startShootJoystickRot;
@@ -40,7 +40,7 @@ public class PilotController : MonoBehaviour
     private void Start()
     {
         // Needs a WalkerCreator in the scene.
-        this.inMenu = UnityEngine.Object.FindObjectOfType<WalkerCreator>().menu;
+        this.inMenu = FindObjectOfType<WalkerCreator>().menu;
         if (this.addIK)
         {
             // The helm, handle and shootJoystick must each have a first child, which serves as the
@@ -48,7 +48,7 @@ public class PilotController : MonoBehaviour
             this.helmTarget = this.helm.GetChild(0);
             this.handleTarget = this.handle.GetChild(0);
             this.startHelmRot = this.helm.localEulerAngles;
-            this.starthandleRot = this.handle.localEulerAngles;
+            this.startHandleRot = this.handle.localEulerAngles;
             this.leftHandTarget = this.handleTarget;
             this.rightHandTarget = this.helmTarget;
             this.shootJoystickTarget = this.shootJoystick.GetChild(0);
@@ -75,7 +75,7 @@ public class PilotController : MonoBehaviour
             // adds 20° of yaw. The handle rolls by up to -35° at full speed, and maxSpeed must be
             // non-zero.
             this.helm.localEulerAngles = this.startHelmRot + new Vector3(-this.mainMove.project.y, this.mainMove.project.x, 0f) * 40f;
-            this.handle.localEulerAngles = this.starthandleRot + new Vector3(0f, 0f, -this.mainMove.speed / this.mainMove.maxSpeed) * 35f;
+            this.handle.localEulerAngles = this.startHandleRot + new Vector3(0f, 0f, -this.mainMove.speed / this.mainMove.maxSpeed) * 35f;
         }
         else if (Input.GetKeyDown(KeyCode.Space))
         {
@@ -132,7 +132,6 @@ public class PilotController : MonoBehaviour
             this.weightLeftHand += 2f * Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
-        yield break;
     }
 
     private IEnumerator ChangeRightHandTargetCor(Transform target)
@@ -148,7 +147,6 @@ public class PilotController : MonoBehaviour
             this.weightRightHand += Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
-        yield break;
     }
 
     public void StartActionPanelAnim()
@@ -173,7 +171,6 @@ public class PilotController : MonoBehaviour
             this._animator.SetFloat("idleStatus", Mathf.Lerp(0f, 1f, timer / this.changeStateTime));
         }
         this._animator.SetFloat("relaxNum", 0f);
-        yield break;
     }
 
     public void StartReactionAnim(bool isWayBack)
@@ -191,11 +188,11 @@ public class PilotController : MonoBehaviour
                 // Range(2,4) returns 2 or 3, giving 0.667 or 1. Range(0,2) returns 0 or 1, giving
                 // 0 or 0.333. A way-back reaction therefore uses the upper two of the four blend
                 // slots.
-                this._animator.SetFloat("reactionNum", (float)UnityEngine.Random.Range(2, 4) / 3f);
+                this._animator.SetFloat("reactionNum", UnityEngine.Random.Range(2, 4) / 3f);
             }
             else
             {
-                this._animator.SetFloat("reactionNum", (float)UnityEngine.Random.Range(0, 2) / 3f);
+                this._animator.SetFloat("reactionNum", UnityEngine.Random.Range(0, 2) / 3f);
             }
             float timer = 0f;
             while (timer <= this.changeStateTime)
@@ -206,7 +203,6 @@ public class PilotController : MonoBehaviour
             }
             this._animator.SetBool("reaction", true);
         }
-        yield break;
     }
 
     public void StartEndStateAnim()
@@ -226,20 +222,19 @@ public class PilotController : MonoBehaviour
             this._animator.SetFloat("idleStatus", Mathf.Lerp(0f, 1f, timer / this.changeStateTime));
         }
         this._animator.SetBool("end", true);
-        yield break;
     }
 
     public void StartRelaxAnim()
     {
         // Slots 0 to 7 are spread over 0 to 1 in steps of 1/7. Relax picks slots 1 to 4 (1/7 to
         // 4/7), think picks slots 5 or 6, and joke uses slot 7 (a value of 1).
-        float relaxNum = (float)UnityEngine.Random.Range(1, this.relaxAnimationsCount + 1) / (float)(this.allRelaxStateAnim - 1);
+        float relaxNum = UnityEngine.Random.Range(1, this.relaxAnimationsCount + 1) / (float)(this.allRelaxStateAnim - 1);
         base.StartCoroutine(this.StartRelax(relaxNum));
     }
 
     public void StartThinkAnim()
     {
-        float relaxNum = (float)UnityEngine.Random.Range(this.relaxAnimationsCount + 1, this.relaxAnimationsCount + this.thinkAnimationCount + 1) / (float)(this.allRelaxStateAnim - 1);
+        float relaxNum = UnityEngine.Random.Range(this.relaxAnimationsCount + 1, this.relaxAnimationsCount + this.thinkAnimationCount + 1) / (float)(this.allRelaxStateAnim - 1);
         base.StartCoroutine(this.StartRelax(relaxNum));
     }
 
@@ -260,13 +255,12 @@ public class PilotController : MonoBehaviour
             this._animator.SetFloat("idleStatus", Mathf.Lerp(0f, 1f, timer / this.changeStateTime));
         }
         this._animator.SetBool("relax", true);
-        yield break;
     }
 
     public void StartMenuAnim()
     {
         // Gives 1/3, 2/3 or 1.
-        float menuNum = (float)UnityEngine.Random.Range(1, this.menuAnimationsCount + 1) / (float)this.menuAnimationsCount;
+        float menuNum = UnityEngine.Random.Range(1, this.menuAnimationsCount + 1) / (float)this.menuAnimationsCount;
         base.StartCoroutine(this.StartMenu(menuNum));
     }
 
@@ -281,7 +275,6 @@ public class PilotController : MonoBehaviour
             this._animator.SetFloat("idleStatus", Mathf.Lerp(0f, 1f, timer / this.changeStateTime));
         }
         this._animator.SetBool("menu", true);
-        yield break;
     }
 
     public void StartResultStateAnim(int winIndex)
@@ -292,7 +285,7 @@ public class PilotController : MonoBehaviour
     private IEnumerator StartResultState(int winIndex)
     {
         // winIndex 0 to 3 maps onto the range 0 to 1 in steps of 1/3.
-        this._animator.SetFloat("resultNum", (float)winIndex / 3f);
+        this._animator.SetFloat("resultNum", winIndex / 3f);
         base.StartCoroutine(this.IKState_C(0.5f, false, true));
         float timer = 0f;
         while (timer <= this.changeStateTime)
@@ -303,7 +296,6 @@ public class PilotController : MonoBehaviour
         }
         this._animator.SetBool("result", true);
         this._animator.SetFloat("partState", 1f);
-        yield break;
     }
 
     public void IKState(float time, bool statusOn, bool rightHand)
@@ -332,7 +324,6 @@ public class PilotController : MonoBehaviour
             }
         }
         this._animator.SetFloat("idleStatus", 0f);
-        yield break;
     }
 
     public void StartThink()
@@ -355,14 +346,13 @@ public class PilotController : MonoBehaviour
                 randTime = UnityEngine.Random.Range(10f, 20f);
             }
         }
-        yield break;
     }
 
     private IEnumerator RandRelax()
     {
         // Loops until the object is disabled or destroyed.
         float randTime = 4f;
-        for (; ; )
+        while (true)
         {
             yield return new WaitForSeconds(randTime);
             // One chance in four of a joke pose, since Range(0,4) returns 0 to 3.
@@ -381,7 +371,7 @@ public class PilotController : MonoBehaviour
     private IEnumerator RandMenu()
     {
         float randTime = 4f;
-        for (; ; )
+        while (true)
         {
             yield return new WaitForSeconds(randTime);
             this.StartMenuAnim();

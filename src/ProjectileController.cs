@@ -103,7 +103,6 @@ public class ProjectileController : MonoBehaviour
         yield return new WaitForSeconds(flyTime);
         SoundController.GetInstance().Play(SoundTypes.DroneAttack);
         this.gameController.GetDamage(damage, targetPos, Vector3.up);
-        yield break;
     }
 
     public void GetSnipeProjectile(Transform startTrans, ParticleSystem particleSys, Vector3 targetPos, float flyTime, int damage)
@@ -119,7 +118,6 @@ public class ProjectileController : MonoBehaviour
         yield return new WaitForSeconds(flyTime);
         SoundController.GetInstance().Play(SoundTypes.SnipeAttack);
         this.gameController.GetDamage(damage, targetPos, Vector3.up);
-        yield break;
     }
 
     public void GetVaultProjectile(Transform startTrans, ParticleSystem particleSys, Vector3 targetPos, float flyTime, int damage)
@@ -136,7 +134,6 @@ public class ProjectileController : MonoBehaviour
         SoundController.GetInstance().Play(SoundTypes.VaultShot);
         yield return new WaitForSeconds(flyTime);
         this.gameController.GetDamage(damage, targetPos, Vector3.up);
-        yield break;
     }
 
     public void StopAllTurretProjectile()

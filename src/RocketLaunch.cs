@@ -29,7 +29,7 @@ public class RocketLaunch : MonoBehaviour
     private IEnumerator GenerateRockets_C()
     {
         yield return new WaitForSeconds(this.startRocketsDeley);
-        for (; ; )
+        while (true)
         {
             // One curve is picked per volley. With the defaults (4 rockets, 0.2 s apart, then a 5
             // s pause), volleys start about 5.8 s apart.
