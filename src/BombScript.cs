@@ -119,7 +119,7 @@ public class BombScript : MonoBehaviour {
             {
                 if (distance <= staticDamageRadius)
                 {
-                    RaycastHit hit = new RaycastHit();
+                    RaycastHit hit;
                     if (Physics.Raycast(mainTrans.position, target.position - mainTrans.position, out hit))
                     {
                         FindObjectOfType<GameController>().GetDamage(GetComponent<ObstacleObject>().damage, hit.point, hit.normal);

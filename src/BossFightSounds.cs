@@ -14,7 +14,7 @@ public class BossFightSounds : MonoBehaviour {
     public float speed = 1.0F;
 
     AudioSource _mySource;
-    float targerAmbientVolume;
+    float targetAmbientVolume;
 
     public float minVolumePersent;
 
@@ -24,7 +24,7 @@ public class BossFightSounds : MonoBehaviour {
 
         // Target volume is the minimum fraction mapped onto -80..0. For example, 0.25 gives -60,
         // and 0 gives -80.
-        targerAmbientVolume = -((1 - minVolumePersent) * 80);
+        targetAmbientVolume = -((1 - minVolumePersent) * 80);
 	}
 	
 	// Update is called once per frame
@@ -34,7 +34,7 @@ public class BossFightSounds : MonoBehaviour {
         if (_mySource.isPlaying)
         {
             SoundController.GetInstance().needUpdate = true;
-            SoundController.GetInstance().masterVolume = Mathf.Lerp(SoundController.GetInstance().masterVolume, targerAmbientVolume, Time.deltaTime * speed);
+            SoundController.GetInstance().masterVolume = Mathf.Lerp(SoundController.GetInstance().masterVolume, targetAmbientVolume, Time.deltaTime * speed);
         }
         else if (SoundController.GetInstance().masterVolume < 0)
         {

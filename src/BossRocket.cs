@@ -59,7 +59,7 @@ public class BossRocket : MonoBehaviour {
                     // flyCurve offsets the child along local y, scaled by amplitude. The axis
                     // turns with the roll.
                     float amp = flyCurve.Evaluate(k) * amplitude;
-                    childContainer.localPosition = new Vector3(0, 0 + amp, 0);
+                    childContainer.localPosition = new Vector3(0, amp, 0);
                 }
                 else
                     gameObject.SetActive(false);

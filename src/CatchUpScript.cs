@@ -82,7 +82,7 @@ public class CatchUpScript : MonoBehaviour {
         else
         {
             // Re-applied every frame while movement is stopped.
-            curveControll.Pause(0);//Peause enemy
+            curveControll.Pause(0);//Pause enemy
             ProjectileController.GetInstance().StopAllBossProjectile();//Stop all boss efects
         }
 	}
@@ -124,12 +124,12 @@ public class CatchUpScript : MonoBehaviour {
 
     public Transform getDamageTarget()
     {
-        Transform dt = transform;
+        Transform damageTarget = transform;
         if (DamagePoints.Length > 0)
         {
-            dt = DamagePoints[curPhase];
+            damageTarget = DamagePoints[curPhase];
         }
-        lastDamagePoint = dt;
-        return dt;
+        lastDamagePoint = damageTarget;
+        return damageTarget;
     }
 }

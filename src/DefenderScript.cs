@@ -14,7 +14,7 @@ public class DefenderScript : AbstractEnemyClass {
 
     Material curMat;
     Color startColor;
-    Color startColor1;
+    Color flickerColor;
     float colorKoef;
 
     int maxHP;
@@ -34,9 +34,9 @@ public class DefenderScript : AbstractEnemyClass {
 
         startColor = curMat.GetColor("_TintColor");
 
-        startColor1 = startColor;
+        flickerColor = startColor;
         // Same tint at 0.1 alpha, used for the flicker.
-        startColor1.a = 0.1f;
+        flickerColor.a = 0.1f;
 
         GenerateDrones(dronesCount);
     }
@@ -63,12 +63,12 @@ public class DefenderScript : AbstractEnemyClass {
         while(main.gameObject.activeSelf)
         {
             // Visible time scales with remaining hp. For example, max 2 s at half hp gives 1 s.
-            shieldVisibleTime = shieldMaxVisibleTime * hpScript.hp / (maxHP);
+            shieldVisibleTime = shieldMaxVisibleTime * hpScript.hp / maxHP;
             colorKoef = 0;
             // Two flickers take shieldInvisibleTime (0.05 s) in total.
             for(int i = 0;i < 2;i ++)
             {
-                curMat.SetColor("_TintColor", startColor1);
+                curMat.SetColor("_TintColor", flickerColor);
                 yield return new WaitForSeconds(shieldInvisibleTime / 2);
 
                 curMat.SetColor("_TintColor", startColor);
@@ -87,16 +87,16 @@ public class DefenderScript : AbstractEnemyClass {
         float step = 360f / count;
         drones = new DroneScript[count];
 
-        float range = 4;
+        float radius = 4;
 
         for (int i = 0; i < count;i ++ )
         {
-            GameObject go = Instantiate(dronePref) as GameObject;
+            GameObject go = Instantiate(dronePref);
             go.transform.parent = transform.parent;
 
             // Drones sit on a radius-4 circle in the parent's local XY, starting at the top and
             // moving toward +x.
-            go.transform.localPosition = new Vector3(range * Mathf.Sin(step * Mathf.Deg2Rad * i), range * Mathf.Cos(step * Mathf.Deg2Rad * i), 0);
+            go.transform.localPosition = new Vector3(radius * Mathf.Sin(step * Mathf.Deg2Rad * i), radius * Mathf.Cos(step * Mathf.Deg2Rad * i), 0);
             drones[i] = go.GetComponentInChildren<DroneScript>();
             // While the defender lives, escorts are immune and stationary. catchTime is jittered
             // by ±25%.

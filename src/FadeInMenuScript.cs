@@ -53,7 +53,7 @@ public class FadeInMenuScript : MonoBehaviour {
         yield return new WaitForSeconds(3);
         StoryData curStoryData = StoryDataContainer.GetStoryData(GlobalPointManager.currentLevelName);
         // Loaded from Resources as "Speech" plus the story's file name.
-        AudioClip brifingClip = Resources.Load("Speech" + curStoryData.soundFileName) as AudioClip;
+        AudioClip briefingClip = Resources.Load("Speech" + curStoryData.soundFileName) as AudioClip;
 
         GameObject sourceGO = GameObject.Find("BriefSource");
 
@@ -63,7 +63,7 @@ public class FadeInMenuScript : MonoBehaviour {
 
             if (briefAudioSource != null)
             {
-                briefAudioSource.clip = brifingClip;
+                briefAudioSource.clip = briefingClip;
                 briefAudioSource.Play();
             }
         }
@@ -141,9 +141,8 @@ public class FadeInMenuScript : MonoBehaviour {
 
             fadeObj.SetActive(true);
             float timer1 = 0;
-                    Color c = Color.black;
             Color start = mat.color;
-            Color end = c;
+            Color end = Color.black;
             while (timer1 <= timeFadeIn)
             {
                 

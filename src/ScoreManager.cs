@@ -127,14 +127,14 @@ public class ScoreManager : MonoBehaviour
 
 
         // The stored high score is only ever saved on a win, so it is always rated as a win.
-        int LastCountPoints = CountPoints(LastHiScore, true);
+        int lastCountPoints = CountPoints(LastHiScore, true);
         int countPoints = CountPoints(SumScore, win);
 
-        if (countPoints > LastCountPoints)
+        if (countPoints > lastCountPoints)
         {
             // Only the gain is passed. A previous best of 1 point and a new result of 3 gives dif
             // 2.
-            int dif = countPoints - LastCountPoints;            
+            int dif = countPoints - lastCountPoints;            
            GlobalPointManager.SetPointToLevel(UI_LevelMenu.CurrentSelectedLevel, countPoints, dif);
         }
 
@@ -153,12 +153,12 @@ public class ScoreManager : MonoBehaviour
         // value needs a ScoreLimit entry.
         for(int i=0;i<Enum.GetNames(typeof(ScoreType)).Length;i++)
         {
-            ScoreType tpe = (ScoreType)i;
-            float score = currentScore.ContainsKey(tpe) ? currentScore[tpe] : 0 ;
+            ScoreType type = (ScoreType)i;
+            float score = currentScore.ContainsKey(type) ? currentScore[type] : 0 ;
             // Float division gives the percent of the limit from the raw score. 750 of 1000 gives
             // 75, and it can go above 100 or below 0.
-            int val = Mathf.FloorToInt(score / GetScoreLimit(tpe) * 100);
-            parametersA.Add(tpe.ToString() + ":" + val.ToString());
+            int val = Mathf.FloorToInt(score / GetScoreLimit(type) * 100);
+            parametersA.Add(type.ToString() + ":" + val.ToString());
         }
         parametersA.Add("LevelName:" + Application.loadedLevelName);
         parametersA.Add("NumOfTryes:" + tryNum.ToString());

@@ -44,8 +44,8 @@ public class ScoreResults : MonoBehaviour {
     {
         SoundController.GetInstance().FadeInAmbient();
         titles_root.SetActive(true);
-        var attr = GameObject.FindObjectOfType<BossFightSounds>();
-        attr.GetComponent<AudioSource>().PlayOneShot(attr.titlesSound);
+        BossFightSounds bossFightSounds = FindObjectOfType<BossFightSounds>();
+        bossFightSounds.GetComponent<AudioSource>().PlayOneShot(bossFightSounds.titlesSound);
     }
 
   IEnumerator ShowProgressBars(bool win)
@@ -72,13 +72,9 @@ public class ScoreResults : MonoBehaviour {
 
       for (int i = 0; i < currentPoints; i++)
       {
-          if (i < currentPoints)
-          {
-              SoundController.GetInstance().Play(SoundTypes.ScoreSkillPoints);
-              skillPoints[i].GetComponent<Animation>().PlayQueued("skill_point_appear");
-              yield return new WaitForSeconds(1f);
-
-          }
+          SoundController.GetInstance().Play(SoundTypes.ScoreSkillPoints);
+          skillPoints[i].GetComponent<Animation>().PlayQueued("skill_point_appear");
+          yield return new WaitForSeconds(1f);
       }
 
       HiScore.text = ScoreManager.GetInstance().GetSum().ToString();
